@@ -18,12 +18,6 @@ public class MainController : MonoBehaviour
 	// Update is called once per frame
 	void Update ()
 	{
-		// The results are reset every frame, so length is non-zero only on the frame the touch
-		// ends.
-		final = Vector3.zero;
-		length = 0;
-		SW = false;
-		
 		if (Input.touchCount == 0) {
 			return;
 		}
@@ -33,9 +27,14 @@ public class MainController : MonoBehaviour
 		
 		touch = Input.GetTouch (0);
 		touchpos = touch.position;
-		// Start is overwritten every frame with the current touch position, so at Ended final is
-		// measured from that same frame's position and is usually zero.
-		startpos = new Vector3 (touchpos.x, 0.0f, touchpos.y);
+		// A new touch clears the last result and takes its start position, so the length of a
+		// swipe stays shown until the next touch begins.
+		if (touch.phase == TouchPhase.Began) {
+			final = Vector3.zero;
+			length = 0;
+			SW = false;
+			startpos = new Vector3 (touchpos.x, 0.0f, touchpos.y);
+		}
 		if (Input.touchCount > 0) {
 			Touch fTouch = Input.GetTouch (0);
 			if (fTouch.phase == TouchPhase.Moved) {
@@ -54,8 +53,7 @@ public class MainController : MonoBehaviour
 				SW = false;
 			}	
 		}
-		// Only a touch marked as moving in the same frame counts as a swipe, because SW is also
-		// cleared each frame.
+		// A touch counts as a swipe only if it was still moving when it ended.
 		if (Input.touchCount > 0) {
 			Touch fTouch = Input.GetTouch (0);
 			if (fTouch.phase == TouchPhase.Ended) {

@@ -203,4 +203,13 @@ public class GameTests {
 		Assert.True(Application.quitRequested);
 		Assert.True(File.Exists(Application.persistentDataPath + "/playerInfo.dat"));
 	}
+
+	[Fact]
+	public void J13_TheReadoutShowsTheLengthOfTheLastSwipe() {
+		NewGame();
+		Play("down 100 100", "move 30 40", "up");
+		Assert.Equal(new[] { "length: 50" }, GUI.labels);
+		Play("down 100 100", "move 30 40", "wait 1", "up");
+		Assert.Equal(new[] { "length: 0" }, GUI.labels);
+	}
 }
