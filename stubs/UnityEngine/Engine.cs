@@ -22,8 +22,8 @@ namespace UnityEngine {
 
 		public static Object Instantiate(Object original) {
 			GameObject copy = Copy((GameObject)original, null);
-			foreach (MonoBehaviour b in Engine.Tree(copy).SelectMany(g => g.components).OfType<MonoBehaviour>().ToList()) {
-				Engine.Call(b, "Awake");
+			foreach (GameObject g in Engine.Tree(copy).ToList()) {
+				Engine.Send(g, "Awake");
 			}
 			return copy;
 		}
