@@ -57,9 +57,13 @@ public class DataManager : MonoBehaviour {
 			// read.
 			bf.Binder = new PlayerDataBinder ();
 			FileStream file = File.Open (Application.persistentDataPath + "/playerInfo.dat", FileMode.Open);
-			// A corrupt or foreign file throws here, and the stream is not closed on that path.
-			PlayerData data = (PlayerData)bf.Deserialize (file);
-			file.Close ();
+			// A corrupt or foreign file throws here; the stream is closed on that path too.
+			PlayerData data;
+			try {
+				data = (PlayerData)bf.Deserialize (file);
+			} finally {
+				file.Close ();
+			}
 			this.total = data.total;
 			this.totalEggs = data.totalEggs;
 			this.totalCubes = data.totalCubes;

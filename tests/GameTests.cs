@@ -55,6 +55,9 @@ public class GameTests {
 		string log = Logged(() => dm = StartDataManager());
 		Assert.Contains("Unexpected type in save file: Impostor", log);
 		Assert.Equal(0, dm.total);
+		dm.totalEggs = 1;
+		dm.Save();
+		Assert.Equal(1, StartDataManager().totalEggs);
 	}
 
 	// A fresh start of the game, as the example makes it.
