@@ -24,7 +24,7 @@ public class CarvingHandler : MonoBehaviour {
 
 	//Called when the cursor/touch is over the gameobject
 	void OnMouseDown () {
-		if (!UIHandler.uih.mIsButt1Active) {
+		if (!UIHandler.uih.mIsCarveButtonActive) {
 			return;
 		}
 		
@@ -36,7 +36,7 @@ public class CarvingHandler : MonoBehaviour {
 
 
 	void OnMouseDrag () {
-		if (!UIHandler.uih.mIsButt1Active) {
+		if (!UIHandler.uih.mIsCarveButtonActive) {
 			return;
 		}
 		

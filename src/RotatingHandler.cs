@@ -7,14 +7,14 @@ public class RotatingHandler : MonoBehaviour {
 	
 	//Called when the cursor/touch is over the gameobject
 	void OnMouseDown () {
-		if (!UIHandler.uih.mIsButt0Active) {
+		if (!UIHandler.uih.mIsRotateButtonActive) {
 			return;
 		}
 	}
 
 	
 	void OnMouseDrag () {
-		if (!UIHandler.uih.mIsButt0Active) {
+		if (!UIHandler.uih.mIsRotateButtonActive) {
 			return;
 		}
 		

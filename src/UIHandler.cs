@@ -44,7 +44,7 @@ public class UIHandler : MonoBehaviour {
 	/// True while the rotate tool is selected; rotate and carve are mutually exclusive because only
 	/// one button is selected at a time.
 	/// </summary>
-	public bool mIsButt0Active {
+	public bool mIsRotateButtonActive {
 		get {
 			if (mSelectedButt == mButtonRotate) {
 				return true;
@@ -53,7 +53,7 @@ public class UIHandler : MonoBehaviour {
 		}
 	}
 
-	public bool mIsButt1Active {
+	public bool mIsCarveButtonActive {
 		get {
 			if (mSelectedButt == mButtonCarve) {
 				return true;
