@@ -42,7 +42,7 @@ public class WoodHandler : MonoBehaviour {
 	public void CreateNewBlock(DataManager.block_type type) {
 		// The old block goes before the new one is made, or mWholeBlock would be destroyed right
 		// after being set.
-		DestoyOldBlock ();
+		DestroyOldBlock ();
 		switch (type) {
 		case DataManager.block_type.Egg:
 			mWholeBlock = Instantiate (Resources.Load ("Prefabs/BlockEgg", typeof(GameObject))) as GameObject;
@@ -86,7 +86,7 @@ public class WoodHandler : MonoBehaviour {
 		Debug.Log ("Detached Chips: " + mDetachedChipsList.Count);
 	}
 
-	public void DestoyOldBlock() {
+	public void DestroyOldBlock() {
 		//destroy existing whole block and detached chips
 		//detached chips are destroyed automatically when getting below certain y value
 		mAttachedChipsList = new List<GameObject>();
