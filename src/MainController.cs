@@ -4,7 +4,7 @@ public class MainController : MonoBehaviour
 {
 	
 	float length;
-	bool SW;
+	bool isSwiping;
 	Vector3 final;
 	Vector3 startpos;
 	Vector3 endpos;
@@ -32,32 +32,28 @@ public class MainController : MonoBehaviour
 		if (touch.phase == TouchPhase.Began) {
 			final = Vector3.zero;
 			length = 0;
-			SW = false;
+			isSwiping = false;
 			startpos = new Vector3 (touchpos.x, 0.0f, touchpos.y);
 		}
 		if (Input.touchCount > 0) {
-			Touch fTouch = Input.GetTouch (0);
-			if (fTouch.phase == TouchPhase.Moved) {
-				SW = true;
+			if (touch.phase == TouchPhase.Moved) {
+				isSwiping = true;
 			}		
 		}
 		if (Input.touchCount > 0) {
-			Touch fTouch = Input.GetTouch (0);
-			if (fTouch.phase == TouchPhase.Canceled) {
-				SW = false;
+			if (touch.phase == TouchPhase.Canceled) {
+				isSwiping = false;
 			}		
 		}
 		if (Input.touchCount > 0) {
-			Touch fTouch = Input.GetTouch (0);
-			if (fTouch.phase == TouchPhase.Stationary) {
-				SW = false;
+			if (touch.phase == TouchPhase.Stationary) {
+				isSwiping = false;
 			}	
 		}
 		// A touch counts as a swipe only if it was still moving when it ended.
 		if (Input.touchCount > 0) {
-			Touch fTouch = Input.GetTouch (0);
-			if (fTouch.phase == TouchPhase.Ended) {
-				if (SW) {
+			if (touch.phase == TouchPhase.Ended) {
+				if (isSwiping) {
 					touchpos = Input.GetTouch (0).position;
 					endpos = new Vector3 (touchpos.x, 0.0f, touchpos.y);
 					final = endpos - startpos;
