@@ -33,7 +33,7 @@ public class GameTests {
 	}
 
 	[Fact]
-	public void J1_StartsWithTheSavedCollection() {
+	public void StartsWithTheSavedCollection() {
 		DataManager first = StartDataManager();
 		Assert.Equal(0, first.total);
 		first.totalCubes = 2;
@@ -45,7 +45,7 @@ public class GameTests {
 	}
 
 	[Fact]
-	public void J1_ASaveOfAnotherTypeIsRefusedAndLogged() {
+	public void ASaveOfAnotherTypeIsRefusedAndLogged() {
 		using (FileStream file = File.Create(Application.persistentDataPath + "/playerInfo.dat")) {
 #pragma warning disable SYSLIB0011
 			new BinaryFormatter().Serialize(file, new Impostor());
@@ -83,7 +83,7 @@ public class GameTests {
 	static WoodHandler Wood => WoodHandler.wh;
 
 	[Fact]
-	public void J2_TheChosenToolTurnsRed() {
+	public void TheChosenToolTurnsRed() {
 		NewGame();
 		Assert.Equal(Color.red, ColorOf("RotateButton"));
 		Assert.Equal(Color.white, ColorOf("CarveButton"));
@@ -93,7 +93,7 @@ public class GameTests {
 	}
 
 	[Fact]
-	public void J3_TheMenuOpensAndTheBackPanelHidesEveryPanel() {
+	public void TheMenuOpensAndTheBackPanelHidesEveryPanel() {
 		NewGame();
 		Play("click MenuButton");
 		Assert.True(Shown("BackPanel") && Shown("MenuPanel"));
@@ -102,7 +102,7 @@ public class GameTests {
 	}
 
 	[Fact]
-	public void J4_ANewPieceIsOfferedWithAnAdAndCanBeDeclined() {
+	public void ANewPieceIsOfferedWithAnAdAndCanBeDeclined() {
 		NewGame();
 		string log = Logged(() => Play("click MenuButton", "click NewProjectButton"));
 		Assert.Contains("an ad was shown", log);
@@ -114,7 +114,7 @@ public class GameTests {
 	}
 
 	[Fact]
-	public void J5_AcceptingReplacesTheBlockWithTheOfferedOne() {
+	public void AcceptingReplacesTheBlockWithTheOfferedOne() {
 		NewGame();
 		GameObject old = Wood.mWholeBlock;
 		Play("click MenuButton", "click NewProjectButton");
@@ -128,7 +128,7 @@ public class GameTests {
 	}
 
 	[Fact]
-	public void J6_DraggingTurnsTheBlockWithTheRotateToolOnly() {
+	public void DraggingTurnsTheBlockWithTheRotateToolOnly() {
 		NewGame();
 		Play("down 0 0 Chip1", "move 10 5", "up");
 		Assert.Equal(new Vector3(27.5f, -55, 0), Wood.mWholeBlock.transform.eulerAngles);
@@ -137,7 +137,7 @@ public class GameTests {
 	}
 
 	[Fact]
-	public void J7_TappingAnExternalChipWithTheCarveToolDetachesIt() {
+	public void TappingAnExternalChipWithTheCarveToolDetachesIt() {
 		NewGame();
 		Play("down 0 0 Chip1", "up");
 		Assert.Equal(3, Wood.mAttachedChipsList.Count);
@@ -152,7 +152,7 @@ public class GameTests {
 	}
 
 	[Fact]
-	public void J8_SwipingADetachedChipPushesIt() {
+	public void SwipingADetachedChipPushesIt() {
 		NewGame();
 		Play("click CarveButton", "down 0 0 Chip1", "up", "down 0 0 Chip1");
 		Rigidbody body = GameObject.Find("Chip1").GetComponent<Rigidbody>();
@@ -164,7 +164,7 @@ public class GameTests {
 	}
 
 	[Fact]
-	public void J9_FallingChipsAreCulled() {
+	public void FallingChipsAreCulled() {
 		NewGame();
 		Play("click CarveButton", "down 0 0 Chip1", "up");
 		GameObject chip = GameObject.Find("Chip1");
@@ -174,7 +174,7 @@ public class GameTests {
 	}
 
 	[Fact]
-	public void J10_TheLastChipCountsThePieceOnceAndShowsTheCollection() {
+	public void TheLastChipCountsThePieceOnceAndShowsTheCollection() {
 		NewGame();
 		Play("click CarveButton", "down 0 0 Chip1", "up", "down 0 0 Chip2", "up", "down 0 0 Chip3", "up");
 		Play("down 0 0 Chip3", "up", "down 0 0 Core", "up");
@@ -187,7 +187,7 @@ public class GameTests {
 	}
 
 	[Fact]
-	public void J11_TheCollectionShowsTheCounts() {
+	public void TheCollectionShowsTheCounts() {
 		DataManager saved = StartDataManager();
 		saved.totalPyramids = 2;
 		saved.total = 2;
@@ -200,7 +200,7 @@ public class GameTests {
 	}
 
 	[Fact]
-	public void J12_EscapeSavesAndQuits() {
+	public void EscapeSavesAndQuits() {
 		NewGame();
 		Play("key Escape");
 		Assert.True(Application.quitRequested);
@@ -208,7 +208,7 @@ public class GameTests {
 	}
 
 	[Fact]
-	public void J13_TheReadoutShowsTheLengthOfTheLastSwipe() {
+	public void TheReadoutShowsTheLengthOfTheLastSwipe() {
 		NewGame();
 		Play("down 100 100", "move 30 40", "up");
 		Assert.Equal(new[] { "length: 50" }, GUI.labels);
